@@ -195,12 +195,12 @@ namespace DellGPS
 
         private void gpsPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            // NMEA text is dropped while this app has not switched the GPS on.
+            // NMEA text is read and dropped while this app has not switched the GPS on.
+            string output = this.gpsPort.ReadExisting();
             if (!this.enabled)
             {
                 return;
             }
-            string output = this.gpsPort.ReadExisting();
             SetOutputDelegate outputDelegate = new SetOutputDelegate(this.SetOutput);
             base.Invoke(outputDelegate, new object[] { output });
         }
