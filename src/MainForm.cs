@@ -56,12 +56,12 @@ namespace DellGPS
             CBStartMinimized.Checked = Convert.ToBoolean(Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Dell GPS").GetValue("StartMinimized", false));
             CBShowNMEAOutput.Checked = Convert.ToBoolean(Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Dell GPS").GetValue("ShowNMEA", false));
 
-            // The minimized state is set before Application.Run shows the form, so the app can
-            // start in the tray.
+            // The minimized state is set before Application.Run shows the form, and the form hides
+            // once it has been shown, so the app starts in the tray.
             if (this.CBStartMinimized.Checked)
             {
                 this.WindowState = FormWindowState.Minimized;
-                this.Hide();
+                this.Shown += (sender, e) => this.Hide();
             }
         }
 
@@ -170,8 +170,8 @@ namespace DellGPS
         {
             this.managementPort.WriteLine(command);
             // This loop pumps messages for about 100 ms (10 × 10 ms). Modem replies are marshalled
-            // to this thread with Invoke, so they can be shown before the next command or before
-            // Close.
+            // to this thread with BeginInvoke, so they can be shown before the next command or
+            // before Close.
             for (int i = 0; i < 10; i++)
             {
                 System.Windows.Forms.Application.DoEvents();
@@ -187,22 +187,40 @@ namespace DellGPS
         private void managementPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             // DataReceived fires on a worker thread, so the text goes to the UI thread through
-            // Invoke, which blocks until SetOutput has run.
-            string output = this.managementPort.ReadExisting();
+            // BeginInvoke, which does not wait for it: Close on the UI thread waits for this handler.
+            string output;
+            try
+            {
+                output = this.managementPort.ReadExisting();
+            }
+            catch (InvalidOperationException)
+            {
+                // The port was closed as the reply arrived.
+                return;
+            }
             SetOutputDelegate outputDelegate = new SetOutputDelegate(this.SetOutput);
-            base.Invoke(outputDelegate, new object[] { output });
+            base.BeginInvoke(outputDelegate, new object[] { output });
         }
 
         private void gpsPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             // NMEA text is read and dropped while this app has not switched the GPS on.
-            string output = this.gpsPort.ReadExisting();
+            string output;
+            try
+            {
+                output = this.gpsPort.ReadExisting();
+            }
+            catch (InvalidOperationException)
+            {
+                // The port was closed as the text arrived.
+                return;
+            }
             if (!this.enabled)
             {
                 return;
             }
             SetOutputDelegate outputDelegate = new SetOutputDelegate(this.SetOutput);
-            base.Invoke(outputDelegate, new object[] { output });
+            base.BeginInvoke(outputDelegate, new object[] { output });
         }
 
         private void NIDellGPS_MouseDoubleClick(object sender, MouseEventArgs e)

@@ -91,6 +91,9 @@ namespace DellGPS.Tests
             string output = this.Control<TextBox>("TBOutput").Text;
             Assert.Contains("AT+CFUN=1\r\r\nOK\r\n", output);
             Assert.Contains("AT*E2GPSCTL=1,1,1\r\r\nOK\r\n", output);
+
+            // A reply that arrives as DoGPS closes the port is not read from the closed port.
+            this.Call("managementPort_DataReceived", this.Field<SerialPort>("managementPort"), null);
         }
 
         [Fact]
@@ -117,14 +120,21 @@ namespace DellGPS.Tests
             this.WhileDataReceived("gpsPort", "gpsPort_DataReceived", () => WaitFor(() => output.Text.Contains("$GPGGA,")));
             Assert.StartsWith("$GPGGA,", output.Text);
 
+            // Text arrives as the port closes: Close waits for the handler, so it must not wait for this thread.
+            WaitFor(() => gpsPort.BytesToRead > 0);
+            Thread eventThread = new Thread(() => this.Call("gpsPort_DataReceived", gpsPort, null)) { IsBackground = true };
+            eventThread.Start();
+            while (gpsPort.BytesToRead > 0) Thread.Sleep(5);
             this.Control<ComboBox>("CBBGPSPort").SelectedItem = ManagementLink;
             SerialPort reopened = this.Field<SerialPort>("gpsPort");
             Assert.False(gpsPort.IsOpen);
             Assert.True(reopened.IsOpen);
             Assert.Equal(ManagementLink, reopened.PortName);
+            Assert.True(eventThread.Join(3000), "the handler waits for the UI thread");
 
             this.Control<CheckBox>("CBShowNMEAOutput").Checked = false;
             Assert.False(reopened.IsOpen);
+            this.Call("gpsPort_DataReceived", reopened, null);
         }
 
         [Fact]
@@ -204,9 +214,9 @@ namespace DellGPS.Tests
                             this.raised++;
                         }
                     }
-                    catch (TargetInvocationException)
+                    catch (InvalidOperationException)
                     {
-                        // The port was closed under the handler.
+                        // The port was closed between IsOpen and BytesToRead.
                     }
                     Thread.Sleep(5);
                 }
@@ -220,6 +230,7 @@ namespace DellGPS.Tests
             {
                 done = true;
                 WaitFor(() => !worker.IsAlive);
+                Application.DoEvents();
             }
         }
 
