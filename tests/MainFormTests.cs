@@ -124,7 +124,7 @@ namespace DellGPS.Tests
             WaitFor(() => gpsPort.BytesToRead > 0);
             Thread eventThread = new Thread(() => this.Call("gpsPort_DataReceived", gpsPort, null)) { IsBackground = true };
             eventThread.Start();
-            while (gpsPort.BytesToRead > 0) Thread.Sleep(5);
+            SpinWait.SpinUntil(() => gpsPort.BytesToRead == 0 || !eventThread.IsAlive, 5000);
             this.Control<ComboBox>("CBBGPSPort").SelectedItem = ManagementLink;
             SerialPort reopened = this.Field<SerialPort>("gpsPort");
             Assert.False(gpsPort.IsOpen);
