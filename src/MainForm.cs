@@ -198,8 +198,7 @@ namespace DellGPS
                 // The port was closed as the reply arrived.
                 return;
             }
-            SetOutputDelegate outputDelegate = new SetOutputDelegate(this.SetOutput);
-            base.BeginInvoke(outputDelegate, new object[] { output });
+            this.BeginInvoke(new SetOutputDelegate(this.SetOutput), output);
         }
 
         private void gpsPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
@@ -219,19 +218,18 @@ namespace DellGPS
             {
                 return;
             }
-            SetOutputDelegate outputDelegate = new SetOutputDelegate(this.SetOutput);
-            base.BeginInvoke(outputDelegate, new object[] { output });
+            this.BeginInvoke(new SetOutputDelegate(this.SetOutput), output);
         }
 
         private void NIDellGPS_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            base.Show();
+            this.Show();
             this.WindowState = FormWindowState.Normal;
         }
 
         private void TSMIDellGPS_Click(object sender, EventArgs e)
         {
-            base.Show();
+            this.Show();
             this.WindowState = FormWindowState.Normal;
         }
 
