@@ -174,8 +174,8 @@ namespace DellGPS
             // before Close.
             for (int i = 0; i < 10; i++)
             {
-                System.Windows.Forms.Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
+                Application.DoEvents();
+                Thread.Sleep(10);
             }
         }
 

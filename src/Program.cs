@@ -8,7 +8,7 @@ namespace DellGPS
         /// <summary>
         /// Windows Forms needs a single-threaded apartment on the UI thread.
         /// </summary>
-        [System.STAThread]
+        [STAThread]
         static void Main()
         {
             Application.EnableVisualStyles();
