@@ -258,7 +258,9 @@ namespace DellGPS
             Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Dell GPS").SetValue("StartEnabled", Convert.ToInt32(this.CBStartEnabled.Checked), RegistryValueKind.DWord);
             Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Dell GPS").SetValue("StartMinimized", Convert.ToInt32(this.CBStartMinimized.Checked), RegistryValueKind.DWord);
             Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("Dell GPS").SetValue("ShowNMEA", Convert.ToInt32(this.CBShowNMEAOutput.Checked), RegistryValueKind.DWord);
-            // Exit is the only path out of the app, because a user close only hides the form.
+            // Exit is the only path out of the app, because a user close only hides the form. The
+            // tray icon is disposed first: left to its finalizer, it can hang Mono's shutdown.
+            this.NIDellGPS.Dispose();
             Application.Exit();
         }
 

@@ -153,8 +153,11 @@ namespace DellGPS.Tests
             this.Control<CheckBox>("CBStartMinimized").Checked = true;
             this.Control<CheckBox>("CBShowNMEAOutput").Checked = true;
             SerialPort gpsPort = this.Field<SerialPort>("gpsPort");
+            bool trayIconDisposed = false;
+            this.Field<NotifyIcon>("NIDellGPS").Disposed += (sender, e) => trayIconDisposed = true;
             this.Control<Button>("ButtExit").PerformClick();
             Assert.False(gpsPort.IsOpen);
+            Assert.True(trayIconDisposed);
             this.form.Dispose();
 
             this.form = new MainForm();
